@@ -20,15 +20,12 @@ namespace System.Windows.Navigation
     public class JournalEntry
     {
         internal PhoneApplicationPage Page;
-
-        public Uri Source { get; internal set; }
     }
 
     public sealed class NavigationService
     {
         readonly PhoneApplicationFrame frame;
         readonly Stack<JournalEntry> backStack = new Stack<JournalEntry>();
-        Uri currentSource;
 
         internal NavigationService(PhoneApplicationFrame frame) { this.frame = frame; }
 
@@ -47,16 +44,16 @@ namespace System.Windows.Navigation
                 Application.Current.GetType().Assembly.GetType(className, true));
             if (frame.Content != null)
             {
-                backStack.Push(new JournalEntry { Source = currentSource, Page = (PhoneApplicationPage)frame.Content });
+                backStack.Push(new JournalEntry { Page = (PhoneApplicationPage)frame.Content });
             }
-            Show(page, source);
+            Show(page);
             return true;
         }
 
         public void GoBack()
         {
             JournalEntry entry = backStack.Pop();
-            Show(entry.Page, entry.Source);
+            Show(entry.Page);
         }
 
         public JournalEntry RemoveBackEntry()
@@ -64,10 +61,9 @@ namespace System.Windows.Navigation
             return backStack.Count > 0 ? backStack.Pop() : null;
         }
 
-        void Show(PhoneApplicationPage page, Uri source)
+        void Show(PhoneApplicationPage page)
         {
             page.NavigationService = this;
-            currentSource = source;
             frame.Content = page;
             frame.RaiseNavigated();
         }

@@ -19,7 +19,7 @@ namespace System.Windows
     public class UIElement
     {
         public Visibility Visibility { get; set; }
-        internal UIElement Parent;
+        internal Panel Parent;
     }
 
     public class FrameworkElement : UIElement
@@ -89,9 +89,9 @@ namespace System.Windows.Controls
 
     public class UIElementCollection : Collection<UIElement>
     {
-        readonly UIElement owner;
+        readonly Panel owner;
 
-        internal UIElementCollection(UIElement owner) { this.owner = owner; }
+        internal UIElementCollection(Panel owner) { this.owner = owner; }
 
         protected override void InsertItem(int index, UIElement item)
         {
@@ -113,17 +113,7 @@ namespace System.Windows.Controls
 
     public class ContentControl : FrameworkElement
     {
-        object content;
-
-        public object Content
-        {
-            get { return content; }
-            set
-            {
-                content = value;
-                if (value is UIElement) ((UIElement)value).Parent = this;
-            }
-        }
+        public object Content { get; set; }
     }
 
     public class UserControl : ContentControl { }
@@ -172,9 +162,9 @@ namespace System.Windows.Controls
             set
             {
                 isChecked = value;
-                if (value != true || !(Parent is Panel)) return;
+                if (value != true || Parent == null) return;
                 // Checking one unchecks the others of its group, the radio buttons of its panel.
-                foreach (UIElement sibling in ((Panel)Parent).Children)
+                foreach (UIElement sibling in Parent.Children)
                 {
                     RadioButton other = sibling as RadioButton;
                     if (other != null && other != this) other.isChecked = false;
