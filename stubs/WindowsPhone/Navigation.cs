@@ -58,7 +58,9 @@ namespace System.Windows.Navigation
 
         public JournalEntry RemoveBackEntry()
         {
-            return backStack.Count > 0 ? backStack.Pop() : null;
+            // As on the phone, there must be an entry to remove.
+            if (backStack.Count == 0) throw new InvalidOperationException("There are no entries in the back stack.");
+            return backStack.Pop();
         }
 
         void Show(PhoneApplicationPage page)
