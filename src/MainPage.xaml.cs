@@ -57,9 +57,9 @@ namespace OilCalculator
             // of returning to an earlier page.
             if (NavigationService.CanGoBack)
             {
-                // Each loop test already removes one entry and the body removes another, so
-                // entries go in pairs until the stack is empty.
-                while (NavigationService.RemoveBackEntry() != null)
+                // Removes one entry a pass until the stack is empty; removing from an empty stack
+                // throws.
+                while (NavigationService.CanGoBack)
                 {
                     NavigationService.RemoveBackEntry();
                 }
