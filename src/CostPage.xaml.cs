@@ -70,7 +70,8 @@ namespace OilCalculator
         {
             // Both checks are needed: the empty-text test alone lets "abc" through, and the
             // conversions below would throw on it.
-            if ((tbCombustion.Text == "") || (tbPrice.Text == "") || (tbCost.Text == "") || !(ChceckIfNumbers()))
+            if ((tbCombustion.Text == "") || (tbPrice.Text == "") || (tbCost.Text == "") || !(ChceckIfNumbers())
+                || (System.Convert.ToSingle(tbPrice.Text) == 0) || (System.Convert.ToSingle(tbCombustion.Text) == 0))
             {
                 tblockResult.Text = "Wrong data format.";
                 return;
@@ -89,8 +90,7 @@ namespace OilCalculator
         {
             float Price = System.Convert.ToSingle(tbPrice.Text);
             float Cost = System.Convert.ToSingle(tbCost.Text);
-            // A price of zero passes validation and float division then yields infinity, not an
-            // exception.
+            // Validation turns a price or consumption of zero away, so the divisions stay finite.
             return (float)Math.Round((double)(Cost / Price), 2);
         }
         private float CalculateDistance(float amount)

@@ -74,8 +74,7 @@ namespace OilCalculator
         {
             float Combustion = System.Convert.ToSingle(tbCombustion.Text);
             float Amount = System.Convert.ToSingle(tbAmount.Text);
-            // A consumption of zero passes validation and float division then yields infinity, not
-            // an exception.
+            // Validation turns a consumption of zero away, so the division stays finite.
             return (float)Math.Round((double)(Amount * 100 / Combustion),2);
         }
         public float CalculateCost()
@@ -91,7 +90,8 @@ namespace OilCalculator
         {
             // Both checks are needed: the empty-text test alone lets "abc" through, and the
             // conversions below would throw on it.
-            if ((tbCombustion.Text == "") || (tbPrice.Text == "") || (tbAmount.Text == "") || !(ChceckIfNumbers()))
+            if ((tbCombustion.Text == "") || (tbPrice.Text == "") || (tbAmount.Text == "") || !(ChceckIfNumbers())
+                || (System.Convert.ToSingle(tbCombustion.Text) == 0))
             {
                 tblockResult.Text = "Wrong data format.";
                 return;
