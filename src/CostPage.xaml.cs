@@ -91,14 +91,14 @@ namespace OilCalculator
             float Price = System.Convert.ToSingle(tbPrice.Text);
             float Cost = System.Convert.ToSingle(tbCost.Text);
             // Validation turns a price or consumption of zero away, so the divisions stay finite.
-            return (float)Math.Round((double)(Cost / Price), 2);
+            return (float)Math.Round(Cost / Price, 2);
         }
         private float CalculateDistance(float amount)
         {
             float Combustion = System.Convert.ToSingle(tbCombustion.Text);
             // Distance is fuel times 100 over consumption per 100; for example 31.25 at 6.5 per
             // 100 gives 480.77.
-            return (float)Math.Round((double)((amount * 100) / Combustion), 2);
+            return (float)Math.Round((amount * 100) / Combustion, 2);
         }
         private void tbPrice_TextChanged(object sender, TextChangedEventArgs e)
         {

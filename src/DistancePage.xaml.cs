@@ -74,7 +74,7 @@ namespace OilCalculator
         {
             float Combustion = System.Convert.ToSingle(tbCombustion.Text);
             float Distance= System.Convert.ToSingle(tbDistance.Text);
-            return (float)Math.Round((double)(Distance * Combustion / 100),2);
+            return (float)Math.Round(Distance * Combustion / 100,2);
         }
         /// <summary>
         /// Takes the rounded amount, so the cost is rounded twice; for example 16.25 at 1.6 gives
@@ -83,7 +83,7 @@ namespace OilCalculator
         public float CalculateCost(float amount)
         {
             float Price = System.Convert.ToSingle(tbPrice.Text);
-            return (float)Math.Round((double)(amount * Price), 2);
+            return (float)Math.Round(amount * Price, 2);
         }
 
         private void butCalculate_Click(object sender, RoutedEventArgs e)

@@ -75,7 +75,7 @@ namespace OilCalculator
             float Combustion = System.Convert.ToSingle(tbCombustion.Text);
             float Amount = System.Convert.ToSingle(tbAmount.Text);
             // Validation turns a consumption of zero away, so the division stays finite.
-            return (float)Math.Round((double)(Amount * 100 / Combustion),2);
+            return (float)Math.Round(Amount * 100 / Combustion,2);
         }
         public float CalculateCost()
         {
@@ -83,7 +83,7 @@ namespace OilCalculator
             float Amount = System.Convert.ToSingle(tbAmount.Text);
             // Cost is amount times unit price, rounded to two places; for example 40 at 1.55 gives
             // 62.
-            return (float)Math.Round((double)(Amount * Price),2);
+            return (float)Math.Round(Amount * Price,2);
         }
 
         private void butCalculate_Click(object sender, RoutedEventArgs e)
